@@ -271,10 +271,10 @@ namespace UnityEngine
             Engine.coroutines.Remove(coroutine);
         }
 
-        /// <summary>Stops only the coroutines that were started by this name.</summary>
+        /// <summary>Stops only the coroutines that were started by this name: here coroutines are only
+        /// started from an IEnumerator, so there are none to stop.</summary>
         public void StopCoroutine(string methodName)
         {
-            Engine.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName);
         }
     }
 
@@ -286,7 +286,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal float resumeAt;
         internal int lastFrame;
     }
