@@ -1,0 +1,68 @@
+using Rewired;
+using UnityEngine;
+using Xunit;
+
+public class PhysicsTests
+{
+    /// <summary>Two players join, pick the first arena and wait out the countdown; returns player one.</summary>
+    static m_Player Match()
+    {
+        Play.Start("LevelSelect");
+        Play.Press(0, "JoinGame");
+        Play.Press(1, "JoinGame");
+        Play.Click("Level1");
+        Play.Run(3.2f);
+        return Play.Find<m_Player>("Player1");
+    }
+
+    [Fact]
+    public void BallsHitOtherPlayersButNotTheirParent()
+    {
+        m_Player shooter = Match(), target = Play.Find<m_Player>("Player2");
+        Vector3 up = shooter.cannonTip.up;
+
+        // The shooter steps in front of its own ball: the ball bursts on it but deals nothing.
+        shooter.Fire();
+        shooter.transform.position += up * 3f;
+        Play.Run(0.3f);
+        Assert.False(GameObject.Find("Cannonball(Clone)").GetComponent<CircleCollider2D>().enabled);
+        Assert.Equal(0, shooter.GetCurrentHealth());
+
+        // A ball fired at another player adds its damage, and the knockback, which grows with
+        // health, throws the target away from the contact.
+        Vector3 from = target.transform.position = shooter.cannonTip.position + up * 2f;
+        target.GetComponent<Health>().currentHealth = 50;
+        Play.Press(0, "Fire");
+        Play.Run(0.2f);
+        Assert.Equal(60, target.GetCurrentHealth());
+        Assert.True(Vector3.Dot(target.transform.position - from, up) > 1f);
+    }
+
+    [Fact]
+    public void PlayerDrivenIntoTheKillEdgeDiesAndTheSurvivorScores()
+    {
+        m_Player mover = Match(), other = Play.Find<m_Player>("Player2");
+        ReInput.players.GetPlayer(0).Set("MoveHorizontal", -1f);
+        Play.Run(1f);
+        Assert.False(mover.isAlive);
+        Assert.Equal(0, mover.score);
+        Assert.Equal(1, other.score);
+        Assert.True(other.points[0].enabled);
+    }
+
+    [Fact]
+    public void CannonFiresOnlyWhileNoPlayerPassColliderTouchesTheTip()
+    {
+        m_Player shooter = Match();
+        GameObject block = new GameObject("Block");
+        block.layer = LayerMask.NameToLayer("PlayerPass");
+        block.AddComponent<CircleCollider2D>().isTrigger = true;
+        block.transform.position = shooter.cannonTip.position;
+        Play.Press(0, "Fire");
+        Assert.Null(GameObject.Find("Cannonball(Clone)"));
+
+        block.transform.position += Vector3.right * 5f;
+        Play.Press(0, "Fire");
+        Assert.NotNull(GameObject.Find("Cannonball(Clone)"));
+    }
+}
