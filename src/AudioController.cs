@@ -33,6 +33,7 @@ public class AudioController : MonoBehaviour {
 
 		// GetObject returns null when every pooled player is active.
 		GameObject soundPlayer = pooler.GetObject();
+		soundPlayer.name = soundName;
 		soundPlayer.SetActive(true);
 		m_SoundPlayer playerScript = soundPlayer.GetComponent<m_SoundPlayer>();
 		playerScript.soundClip = s;
@@ -54,6 +55,7 @@ public class AudioController : MonoBehaviour {
 
 	public bool IsSoundPlaying(string s)
 	{
+		audioPlayers.RemoveAll(player => !player.activeSelf);
 		foreach(GameObject player in audioPlayers)
 		{
 			if (player.name == s)

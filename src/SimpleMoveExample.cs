@@ -28,7 +28,7 @@ public class SimpleMoveExample : MonoBehaviour
 
         // Easing from last frame's position covers deltaTime*Speed of the gap each frame, about
         // 0.17 at 60 fps.
-        transform.position = Vector3.Slerp(m_previous, m_target, Time.deltaTime * Speed);
+        transform.position = Vector3.Lerp(m_previous, m_target, Time.deltaTime * Speed);
 
         m_previous = transform.position;
 
