@@ -185,7 +185,9 @@ public class GameManager : MonoBehaviour
 	{
 		Debug.Log(player.name + " was killed.");
 		DoTimeFreeze(timeFreezeAmount, timeFreezeTime);
-		CheckAllAlive();
+		// Checked once after this step's collisions, so players killed together all count as dead.
+		CancelInvoke("CheckAllAlive");
+		Invoke("CheckAllAlive", 0f);
 		player.inControl = false;
 		camShake.Shake(new Vector3(0f, 0.4f), 0.2f);
 	}

@@ -276,6 +276,23 @@ namespace UnityEngine
         {
             Engine.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName);
         }
+
+        /// <summary>Calls the method by name after time scaled seconds, no sooner than the next frame's coroutines.</summary>
+        public void Invoke(string methodName, float time)
+        {
+            StartCoroutine(Invoked(methodName, time)).invoked = methodName;
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.coroutines.RemoveAll(c => c.owner == this && c.invoked == methodName);
+        }
+
+        IEnumerator Invoked(string methodName, float time)
+        {
+            yield return new WaitForSeconds(time);
+            Engine.Call(this, methodName);
+        }
     }
 
     public class YieldInstruction
@@ -287,6 +304,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal string methodName;
+        internal string invoked;
         internal float resumeAt;
         internal int lastFrame;
     }
