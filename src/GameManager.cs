@@ -229,6 +229,7 @@ public class GameManager : MonoBehaviour
 
     public void DoTimeFreeze(float freezeAmount, float freezeDuration)
     {
+        if (!StaticGameManager.timeWarp) return;
         // The string overload stops only coroutines started by name, so the coroutine started on
         // the next line is not stopped by it.
         StopCoroutine("TimeFreeze");

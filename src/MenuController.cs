@@ -82,7 +82,17 @@ public class MenuController : MonoBehaviour
             StaticGameManager.resDropdownValue = 0;
         }
 
-        // Saves once after all three keys so any written defaults persist.
+        if (PlayerPrefs.HasKey("TimeWarp"))
+        {
+            StaticGameManager.timeWarp = PlayerPrefs.GetInt("TimeWarp") == 1 ? true : false;
+        }
+        else
+        {
+            PlayerPrefs.SetInt("TimeWarp", 1);
+            StaticGameManager.timeWarp = true;
+        }
+
+        // Saves once after all four keys so any written defaults persist.
         PlayerPrefs.Save();
 
         // Copies by index into Setup.playerColors, which holds 4 entries; more than 4 default

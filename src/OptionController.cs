@@ -39,6 +39,7 @@ public class OptionController : MonoBehaviour
 
         volumeSlider.value = StaticGameManager.volume;
         fullscreenToggle.isOn = Screen.fullScreen;
+        timeWarpToggle.isOn = StaticGameManager.timeWarp;
 
         if(!MusicController._instance.playingMenuMusic) MusicController._instance.PlayMenuMusic();
 
@@ -108,6 +109,12 @@ public class OptionController : MonoBehaviour
 
     public void UpdateTimeWarp()
     {
+        if (timeWarpToggle.isOn != StaticGameManager.timeWarp)
+        {
+            PlayerPrefs.SetInt("TimeWarp", timeWarpToggle.isOn ? 1 : 0);
+            PlayerPrefs.Save();
+            StaticGameManager.timeWarp = timeWarpToggle.isOn;
+        }
     }
 
     public void UpdateVolume()

@@ -13,4 +13,5 @@ public static class StaticGameManager
     public static float volume;
     public static bool fullscreen;
     public static int resDropdownValue;
+    public static bool timeWarp = true;
 }

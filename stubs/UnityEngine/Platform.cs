@@ -16,8 +16,10 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>A writable folder that the host chooses.</summary>
-        public static string dataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "data");
+        static string path = Path.Combine(AppContext.BaseDirectory, "data");
+
+        /// <summary>A writable folder that the host chooses; it exists whenever it is asked for.</summary>
+        public static string dataPath { get { Directory.CreateDirectory(path); return path; } set => path = value; }
         public static bool quitting { get; internal set; }
 
         public static void Quit() => quitting = true;
