@@ -54,7 +54,6 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Application.dataPath);
             File.WriteAllLines(FilePath, Keys.Select(p => p.Key + "=" + p.Value));
         }
     }
