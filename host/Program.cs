@@ -141,7 +141,7 @@ public static class Program
             Dropdown dropdown => " | dropdown " + dropdown.captionText?.text,
             CanvasGroup group => " | alpha " + group.alpha,
             ScrollRect scroll => " | scrolled to " + scroll.normalizedPosition,
-            AudioSource audio => (audio.isPlaying ? " | plays " + audio.clip.name : "") + (audio.lastOneShot ? " | one-shot " + audio.lastOneShot.name : ""),
+            AudioSource audio => (audio.isPlaying ? " | plays " + audio.clip.name : "") + (audio.lastOneShot && audio.Sounding(audio.lastOneShot, audio.oneShotAt) ? " | one-shot " + audio.lastOneShot.name : ""),
             ParticleSystem particles => particles.isPlaying ? " | particles playing" : "",
             Camera camera => camera.targetTexture?.drawnWith ? " | drawn through " + camera.targetTexture.drawnWith.name : "",
             SpriteRenderer sprite => " | sprite " + sprite.sprite?.name + (sprite.enabled ? "" : " off") + Values(sprite.ownMaterial ?? sprite.sharedMaterial),

@@ -25,8 +25,11 @@ namespace UnityEngine
         bool playing;
         float startedAt;
         public AudioClip lastOneShot;
+        internal float oneShotAt;
 
-        public bool isPlaying => playing && clip != null && (loop || (Time.realtimeSinceStartup - startedAt) * Mathf.Abs(pitch) < clip.length);
+        public bool isPlaying => playing && clip != null && (loop || Sounding(clip, startedAt));
+
+        internal bool Sounding(AudioClip sound, float since) => (Time.realtimeSinceStartup - since) * Mathf.Abs(pitch) < sound.length;
 
         public void Play()
         {
@@ -35,7 +38,11 @@ namespace UnityEngine
         }
 
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            lastOneShot = oneShot;
+            oneShotAt = Time.realtimeSinceStartup;
+        }
     }
 
     public static class AudioListener
