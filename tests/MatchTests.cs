@@ -19,17 +19,6 @@ public class MatchTests
         return on;
     }
 
-    /// <summary>Players 0 and 1 join in level select and play arena 1 up to "go!".</summary>
-    static GameManager Match()
-    {
-        Play.Start("LevelSelect");
-        Play.Press(0, "JoinGame");
-        Play.Press(1, "JoinGame");
-        Play.Click("Level1");
-        Play.Run(3.1f);
-        return StaticGameManager.gameManager;
-    }
-
     [Fact]
     public void JoinedPlayersPlayAnArenaUntilOneWinsThreeRounds()
     {
@@ -93,7 +82,7 @@ public class MatchTests
     [Fact]
     public void TimeOutIsADrawAndNobodyScores()
     {
-        GameManager game = Match();
+        GameManager game = Play.Match();
         Text timer = Play.Find<Text>("RoundTimer");
         Play.Run(48.8f);
         Assert.Equal(("11", Color.white), (timer.text, timer.color));
@@ -114,7 +103,7 @@ public class MatchTests
     [Fact]
     public void NobodyScoresWhenTheLastTwoDieTogether()
     {
-        GameManager game = Match();
+        GameManager game = Play.Match();
         game.players[0].transform.position = new Vector3(0f, 7.6f);
         game.players[1].transform.position = new Vector3(0f, -7.6f);
         Play.Run(2f);
@@ -125,7 +114,7 @@ public class MatchTests
     [Fact]
     public void PauseHoldsEveryoneUntilResumeOrThePausersCancelOrPause()
     {
-        GameManager game = Match();
+        GameManager game = Play.Match();
         Vector3 spawn = game.players[0].transform.position;
         ReInput.players.GetPlayer(0).Set("MoveHorizontal", 1f);
         Play.Press(1, "Pause");

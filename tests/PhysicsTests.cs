@@ -4,21 +4,10 @@ using Xunit;
 
 public class PhysicsTests
 {
-    /// <summary>Two players join, pick the first arena and wait out the countdown; returns player one.</summary>
-    static m_Player Match()
-    {
-        Play.Start("LevelSelect");
-        Play.Press(0, "JoinGame");
-        Play.Press(1, "JoinGame");
-        Play.Click("Level1");
-        Play.Run(3.2f);
-        return Play.Find<m_Player>("Player1");
-    }
-
     [Fact]
     public void BallsHitOtherPlayersButNotTheirParent()
     {
-        m_Player shooter = Match(), target = Play.Find<m_Player>("Player2");
+        m_Player shooter = Play.Match().players[0], target = Play.Find<m_Player>("Player2");
         Vector3 up = shooter.cannonTip.up;
 
         // The shooter steps in front of its own ball: the ball bursts on it but deals nothing.
@@ -41,7 +30,7 @@ public class PhysicsTests
     [Fact]
     public void PlayerDrivenIntoTheKillEdgeDiesAndTheSurvivorScores()
     {
-        m_Player mover = Match(), other = Play.Find<m_Player>("Player2");
+        m_Player mover = Play.Match().players[0], other = Play.Find<m_Player>("Player2");
         ReInput.players.GetPlayer(0).Set("MoveHorizontal", -1f);
         Play.Run(1f);
         Assert.False(mover.isAlive);
@@ -53,7 +42,7 @@ public class PhysicsTests
     [Fact]
     public void CannonFiresOnlyWhileNoPlayerPassColliderTouchesTheTip()
     {
-        m_Player shooter = Match();
+        m_Player shooter = Play.Match().players[0];
         GameObject block = new GameObject("Block");
         block.layer = LayerMask.NameToLayer("PlayerPass");
         block.AddComponent<CircleCollider2D>().isTrigger = true;

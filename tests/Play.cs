@@ -42,6 +42,17 @@ public static class Play
         Run(Frame);
     }
 
+    /// <summary>Players 0 and 1 join in level select and play arena 1 up to "go!".</summary>
+    public static GameManager Match()
+    {
+        Start("LevelSelect");
+        Press(0, "JoinGame");
+        Press(1, "JoinGame");
+        Click("Level1");
+        Run(3.1f);
+        return StaticGameManager.gameManager;
+    }
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     public static void Click(string name) => Find<UnityEngine.UI.Button>(name).onClick.Invoke();
