@@ -88,7 +88,23 @@ namespace UnityEngine.UI
         public Text captionText;
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
 
-        public int value { get => current; set => Slider.Change(ref current, value, onValueChanged); }
+        public int value
+        {
+            get => current;
+            set
+            {
+                if (current != value)
+                {
+                    // As the engine does, the caption shows the picked option before the change fires.
+                    current = value;
+                    if (captionText != null)
+                    {
+                        captionText.text = options[value].text;
+                    }
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
 
         public class OptionData
         {
