@@ -63,11 +63,12 @@ namespace UnityEngine.UI
 
         public float value { get => current; set => Change(ref current, value, onValueChanged); }
 
-        internal static void Change<T>(ref T field, T value, UnityEvent<T> changed)
+        internal static void Change<T>(ref T field, T value, UnityEvent<T> changed, UnityAction<T> shown = null)
         {
             if (!EqualityComparer<T>.Default.Equals(field, value))
             {
                 field = value;
+                shown?.Invoke(value);
                 changed.Invoke(value);
             }
         }
@@ -88,21 +89,14 @@ namespace UnityEngine.UI
         public Text captionText;
         public UnityEvent<int> onValueChanged = new UnityEvent<int>();
 
-        public int value
+        // As the engine does, the caption shows the picked option before the change fires.
+        public int value { get => current; set => Slider.Change(ref current, value, onValueChanged, Show); }
+
+        void Show(int index)
         {
-            get => current;
-            set
+            if (captionText != null)
             {
-                if (current != value)
-                {
-                    // As the engine does, the caption shows the picked option before the change fires.
-                    current = value;
-                    if (captionText != null)
-                    {
-                        captionText.text = options[value].text;
-                    }
-                    onValueChanged.Invoke(value);
-                }
+                captionText.text = options[index].text;
             }
         }
 
