@@ -13,7 +13,7 @@ public class AudioController : MonoBehaviour {
 		if (_instance == null)
 		{
 			_instance = this;
-		} else
+		} else if (_instance != this)
 		{
 			Destroy(gameObject);
 		}
@@ -31,8 +31,12 @@ public class AudioController : MonoBehaviour {
 			return; 
 		}
 
-		// GetObject returns null when every pooled player is active.
+		// GetObject returns null when every pooled player is active; the sound is then dropped.
 		GameObject soundPlayer = pooler.GetObject();
+		if (soundPlayer == null)
+		{
+			return;
+		}
 		soundPlayer.name = soundName;
 		soundPlayer.SetActive(true);
 		m_SoundPlayer playerScript = soundPlayer.GetComponent<m_SoundPlayer>();

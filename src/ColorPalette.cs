@@ -331,8 +331,6 @@ public class ColorPalette : MonoBehaviour
 
     public void SetDefaults()
     {
-        // Only background and players 1 and 2 are reset; player 3 and 4 strings keep their current
-        // values.
         currentBackground = "#" + ColorToHex(defaultBackground);
 
         currentP1Primary = "#" + ColorToHex(defaultP1Primary);
@@ -340,6 +338,12 @@ public class ColorPalette : MonoBehaviour
 
         currentP2Primary = "#" + ColorToHex(defaultP2Primary);
         currentP2Secondary = "#" + ColorToHex(defaultP2Secondary);
+
+        currentP3Primary = "#" + ColorToHex(defaultP3Primary);
+        currentP3Secondary = "#" + ColorToHex(defaultP3Secondary);
+
+        currentP4Primary = "#" + ColorToHex(defaultP4Primary);
+        currentP4Secondary = "#" + ColorToHex(defaultP4Secondary);
 
         // Also called from Load when no file exists, so defaults get written to disk on first run.
         Save();
@@ -357,9 +361,18 @@ public class ColorPalette : MonoBehaviour
 
     public void Save()
     {
-        // The file sits under Application.dataPath, which may be read-only in some builds; any
-        // failure throws.
-        StreamWriter sw = File.CreateText(Application.dataPath + "/ColorPalette.txt");
+        // The file sits under Application.dataPath, which may be read-only in some builds; then the
+        // failure is logged and nothing is saved.
+        StreamWriter sw;
+        try
+        {
+            sw = File.CreateText(Application.dataPath + "/ColorPalette.txt");
+        }
+        catch (System.Exception e) when (e is IOException || e is System.UnauthorizedAccessException)
+        {
+            Debug.LogError("The palette could not be saved: " + e.Message);
+            return;
+        }
         // Line order is primaries 1 and 2, then secondaries 1 and 2, then 3 and 4; Load must read
         // in exactly this order.
         sw.WriteLine(currentBackground);

@@ -13,6 +13,19 @@ public class EventSensitiveScrollRect : MonoBehaviour, IUpdateSelectedHandler
     }
 
     /// <summary>
+    /// Update-selected events reach only the selected item, not this parent, so while an item is
+    /// selected it is handed on here each frame.
+    /// </summary>
+    public void Update()
+    {
+        var selected = EventSystem.current.currentSelectedGameObject;
+        if (selected != null && selected.transform.parent == sr.content)
+        {
+            OnUpdateSelected(new BaseEventData(EventSystem.current));
+        }
+    }
+
+    /// <summary>
     /// Scrolls the rect so the newly selected item stays in view with a margin of 0.3 of its own
     /// height. Assumes items are direct children of content and positioned by their centre.
     /// </summary>

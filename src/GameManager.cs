@@ -41,6 +41,7 @@ public class GameManager : MonoBehaviour
     //Slow-mo effect
     public float timeFreezeAmount = 0.001f;
     public float timeFreezeTime = 0.2f;
+    private Coroutine timeFreeze;
 
     //Components
     public RoundTimer roundTimer;
@@ -141,7 +142,8 @@ public class GameManager : MonoBehaviour
 
         foreach(m_Player player in players)
         {
-            player.inControl = true;
+            // During a countdown the countdown gives control back; the dead get none.
+            player.inControl = player.isAlive && !countingDown;
             Player rePlayer = ReInput.players.GetPlayer(player.playerId);
 
             rePlayer.controllers.maps.SetAllMapsEnabled(false);
@@ -232,10 +234,9 @@ public class GameManager : MonoBehaviour
     public void DoTimeFreeze(float freezeAmount, float freezeDuration)
     {
         if (!StaticGameManager.timeWarp) return;
-        // The string overload stops only coroutines started by name, so the coroutine started on
-        // the next line is not stopped by it.
-        StopCoroutine("TimeFreeze");
-        StartCoroutine(TimeFreeze(freezeAmount, freezeDuration));
+        // The earlier freeze is stopped by its handle, so the shorter one can't reset time early.
+        if (timeFreeze != null) StopCoroutine(timeFreeze);
+        timeFreeze = StartCoroutine(TimeFreeze(freezeAmount, freezeDuration));
     }
 
     public IEnumerator TimeFreeze(float _freezeAmount, float _freezeDuration )

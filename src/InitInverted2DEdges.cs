@@ -11,10 +11,10 @@ public class InitInverted2DEdges : MonoBehaviour {
 		EdgeCollider2D edge = GetComponent<EdgeCollider2D>();
 		
 		// Get the verticies that describe the edge's shape.
-		Vector2[] verts = new Vector2[NumEdges];
+		Vector2[] verts = new Vector2[NumEdges + 1];
 		// Places NumEdges points evenly on a circle; for 4 edges they sit at 0, 90, 180 and 270
-		// degrees. The last point is not joined back to the first.
-		for (int i = 0; i < NumEdges; i++)
+		// degrees, and a last point at 360 joins the ring back to the first.
+		for (int i = 0; i <= NumEdges; i++)
 		{
 			float theta = 2 * Mathf.PI * i /NumEdges;
 

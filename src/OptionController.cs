@@ -55,9 +55,8 @@ public class OptionController : MonoBehaviour
             resDropdown.options.Add(new Dropdown.OptionData(resolutions[i].width + " x " + resolutions[i].height));
         }
 
-        // The saved index is used without a bounds check; if the machine now lists fewer
-        // resolutions, options[index] throws.
-        int index = StaticGameManager.resDropdownValue;
+        // If the machine now lists fewer resolutions than the saved index, the current one is shown.
+        int index = StaticGameManager.resDropdownValue < resolutions.Count ? StaticGameManager.resDropdownValue : FindCurrentRes();
         resDropdown.value = index;
         resDropdown.captionText.text = resDropdown.options[index].text;
     }

@@ -17,7 +17,7 @@ public class PlayerIndicators : MonoBehaviour {
 		UpdateIndicators();
 	}
 
-	void OnDisable()
+	void OnDestroy()
 	{
 		//Usubscribe from the playerJoined event
 		AssignController.Instance.playerJoined -= UpdateIndicators;

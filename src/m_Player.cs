@@ -134,8 +134,8 @@ public class m_Player : MonoBehaviour
 
         moveAxis.x = moveH;
         moveAxis.y = moveV;
-        // Normalizing makes diagonals as strong as straight input; a resting stick stays zero.
-        moveAxis.Normalize();
+        // Normalizing makes diagonals as strong as straight input; a stick under 0.8 stays zero.
+        moveAxis = moveAxis.magnitude > 0.8f ? moveAxis.normalized : Vector3.zero;
 
         if(inControl)
         {
@@ -291,12 +291,12 @@ public class m_Player : MonoBehaviour
 
     void Destroy()
     {
+        explode.Play();
+        movementTrail.Stop();
+        audioSource.pitch = Random.Range(0.8f, 1.2f);
+        audioSource.PlayOneShot(explodeSound);
         foreach (SpriteRenderer s in spriteRenderers)
         {
-            explode.Play();
-            movementTrail.Stop();
-            audioSource.pitch = Random.Range(0.8f, 1.2f);
-            audioSource.PlayOneShot(explodeSound);
             s.enabled = false;
         }
         GetComponent<CircleCollider2D>().enabled = false;

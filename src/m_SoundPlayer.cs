@@ -18,6 +18,7 @@ public class m_SoundPlayer : MonoBehaviour {
         audioSource.clip = soundClip.clip;
         audioSource.loop = soundClip.loops;
         audioSource.volume = soundClip.volumeModifier * StaticGameManager.volume;
+        audioSource.pitch = 1f;
         
         //Randomize pitch if within range:
         if(soundClip.randomizePitch == true)

@@ -40,9 +40,18 @@ public class EffectsTests
         Play.Run(0.5f / hit.pitch + 0.05f);
         Assert.Empty(Playing());
 
+        // The pooled player that played Hit at a random pitch plays Click at pitch 1.
         Sounds.PlaySound("Click");
+        Assert.Equal(1f, Playing().Single().pitch);
         Sounds.KillSound(Sounds.audioPlayers.Last());
         Assert.Empty(Playing());
+
+        // With every pooled player busy, a sound is dropped.
+        for (int i = 0; i < 5; i++)
+        {
+            Sounds.PlaySound("Click");
+        }
+        Assert.Equal(4, Playing().Length);
     }
 
     [Fact]

@@ -41,6 +41,10 @@ public class MatchTests
         Play.Run(1.5f);
         Assert.InRange(Play.Find<RectTransform>("TimerBar").sizeDelta.x, 150f, 250f);
         Assert.False(game.players[0].inControl);
+        // Pausing and resuming in the countdown gives nobody control before it ends.
+        Play.Press(3, "Pause");
+        Play.Press(3, "Pause");
+        Assert.False(game.IsPaused() || game.players[0].inControl);
         Play.Run(1.6f);
         Assert.Equal("go!", Shown("RoundText"));
         Assert.True(game.players[0].inControl);

@@ -90,6 +90,14 @@ public class MenuTests
         Assert.Equal(0.4f, AudioListener.volume);
         Assert.True(StaticGameManager.fullscreen && StaticGameManager.resDropdownValue == 2);
         Assert.Equal(Scenes.defaultColors, Setup.playerColors);
+
+        // A saved resolution that this display doesn't list: the options show the current one.
+        PlayerPrefs.SetInt("ResDropValue", 5);
+        PlayerPrefs.Save();
+        Play.Start("MainMenu", freshData: false);
+        Open("HowToPlay");
+        Play.Click("Settings");
+        Assert.Equal("1280 x 720", Play.Find<Text>("Caption").text);
     }
 
     [Fact]
@@ -246,6 +254,15 @@ public class MenuTests
         ColorPalette palette = Play.Find<ColorPalette>("ColorPalette");
         ColorUtility.TryParseHtmlString(Palette[1], out Color saved);
         Assert.Equal((Color32)palette.defaultP1Primary, (Color32)saved);
+        ColorUtility.TryParseHtmlString(Palette[8], out saved);
+        Assert.Equal((Color32)palette.defaultP4Secondary, (Color32)saved);
+        Assert.Equal(palette.defaultP1Primary, Play.Find<Image>("P1PrimaryImage").color);
+
+        // A palette that can't be written (a folder in the file's place, as root writes anywhere)
+        // still gets the defaults painted.
+        File.Delete(Path.Combine(Application.dataPath, "ColorPalette.txt"));
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "ColorPalette.txt"));
+        Play.Start("ColorSelector", freshData: false);
         Assert.Equal(palette.defaultP1Primary, Play.Find<Image>("P1PrimaryImage").color);
     }
 

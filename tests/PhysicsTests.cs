@@ -31,12 +31,22 @@ public class PhysicsTests
     public void PlayerDrivenIntoTheKillEdgeDiesAndTheSurvivorScores()
     {
         m_Player mover = Play.Match().players[0], other = Play.Find<m_Player>("Player2");
+        Vector3 spawn = mover.transform.position;
+        // A stick pushed only a little moves nobody.
+        ReInput.players.GetPlayer(0).Set("MoveHorizontal", -0.3f);
+        Play.Run(0.5f);
+        Assert.Equal(spawn, mover.transform.position);
         ReInput.players.GetPlayer(0).Set("MoveHorizontal", -1f);
         Play.Run(1f);
         Assert.False(mover.isAlive);
         Assert.Equal(0, mover.score);
         Assert.Equal(1, other.score);
         Assert.True(other.points[0].enabled);
+
+        // The edge also kills between the ring's last point and its first.
+        other.transform.position = new Vector3(7.6f, -0.4f);
+        Play.Run(0.1f);
+        Assert.False(other.isAlive);
     }
 
     [Fact]

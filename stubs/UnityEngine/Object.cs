@@ -270,12 +270,6 @@ namespace UnityEngine
             Engine.coroutines.Remove(coroutine);
         }
 
-        /// <summary>Stops only the coroutines that were started by this name: here coroutines are only
-        /// started from an IEnumerator, so there are none to stop.</summary>
-        public void StopCoroutine(string methodName)
-        {
-        }
-
         /// <summary>Calls the method by name after time scaled seconds, no sooner than the next frame's coroutines.</summary>
         public void Invoke(string methodName, float time)
         {

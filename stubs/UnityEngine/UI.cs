@@ -137,11 +137,18 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public GameObject selectedObject { get; internal set; }
+        readonly EventSystem eventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            this.eventSystem = eventSystem;
+        }
+
+        public GameObject selectedObject => eventSystem.currentSelectedGameObject;
     }
 
-    /// <summary>Keeps the selection, and each frame sends OnUpdateSelected to the selected object or
-    /// the nearest parent that handles it.</summary>
+    /// <summary>Keeps the selection, and each frame sends OnUpdateSelected to the selected object
+    /// alone, not to its parents.</summary>
     public class EventSystem : MonoBehaviour
     {
         public static EventSystem current { get; private set; }
@@ -161,14 +168,9 @@ namespace UnityEngine.EventSystems
 
         void Update()
         {
-            for (Transform t = currentSelectedGameObject ? currentSelectedGameObject.transform : null; t != null; t = t.parent)
+            if (currentSelectedGameObject)
             {
-                IUpdateSelectedHandler[] handlers = t.gameObject.GetComponents<IUpdateSelectedHandler>();
-                if (handlers.Length > 0)
-                {
-                    handlers.ToList().ForEach(h => h.OnUpdateSelected(new BaseEventData { selectedObject = currentSelectedGameObject }));
-                    return;
-                }
+                currentSelectedGameObject.GetComponents<IUpdateSelectedHandler>().ToList().ForEach(h => h.OnUpdateSelected(new BaseEventData(this)));
             }
         }
     }
