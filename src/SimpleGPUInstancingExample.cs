@@ -17,7 +17,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
         {
             // Integer Random.Range excludes the max, so x and z land on whole numbers -5 to 4 and
             // y on 0 to 9.
-            Transform obj = (Transform)Instantiate(Prefab, new Vector3(Random.Range(-size, size), size + Random.Range(-size, size), Random.Range(-size, size)), Quaternion.identity);
+            Transform obj = Instantiate(Prefab, new Vector3(Random.Range(-size, size), size + Random.Range(-size, size), Random.Range(-size, size)), Quaternion.identity);
 
             // A property block sets per-object color without new materials, so instances keep
             // sharing one material.
@@ -26,7 +26,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
 			Color c = new Color(Random.Range(0.00000000f, 1.0f), Random.Range(0.00000000f, 1.0f), Random.Range(0.00000000f, 1.0f));
 
 			properties.SetColor("_Color", c);
-			((MeshRenderer)obj.GetComponent<MeshRenderer> ()).SetPropertyBlock(properties);
+			obj.GetComponent<MeshRenderer>().SetPropertyBlock(properties);
 
         }
 

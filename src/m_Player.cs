@@ -314,7 +314,7 @@ public class m_Player : MonoBehaviour
 
     public void Fire()
     {
-        GameObject fired = Instantiate(cannonball, cannonTip.position, cannonTip.rotation) as GameObject;
+        GameObject fired = Instantiate(cannonball, cannonTip.position, cannonTip.rotation);
         fired.transform.rotation = cannonTip.transform.rotation;
 
         Cannonball c = fired.GetComponent<Cannonball>();

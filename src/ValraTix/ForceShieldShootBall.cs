@@ -13,7 +13,7 @@ namespace ValraTix {
 				// ray.
 				Vector3 target = new Vector3(Input.mousePosition.x, Input.mousePosition.y, distance);
 				target = Camera.main.ScreenToWorldPoint(target);
-				Rigidbody newbullet = Instantiate(bullet, transform.position, Quaternion.identity) as Rigidbody;
+				Rigidbody newbullet = Instantiate(bullet, transform.position, Quaternion.identity);
 				newbullet.transform.LookAt(target);
 				// speed is applied as one force, not as a velocity.
 				newbullet.AddForce(newbullet.transform.forward * speed);
