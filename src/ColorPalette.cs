@@ -355,8 +355,7 @@ public class ColorPalette : MonoBehaviour
     /// </summary>
     private string ColorToHex(Color32 color)
     {
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
 
     public void Save()

@@ -37,8 +37,8 @@ public class PlayerIndicators : MonoBehaviour {
 		{
 			playerIndicators[i].SetActive(true);
 			Indicator indicatorScript = playerIndicators[i].GetComponent<Indicator>();
-			indicatorScript.GetComponent<Indicator>().on.SetActive(true);
-			indicatorScript.GetComponent<Indicator>().off.SetActive(false);
+			indicatorScript.on.SetActive(true);
+			indicatorScript.off.SetActive(false);
 			indicatorScript.isOn = true;
 		}
 	}
