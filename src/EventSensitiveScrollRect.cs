@@ -34,9 +34,9 @@ public class EventSensitiveScrollRect : MonoBehaviour, IUpdateSelectedHandler
         var contentHeight = sr.content.rect.height;
         var viewHeight = sr.viewport.rect.height;
         
-        var selectedObjectHeight = eventData.selectedObject.transform.localPosition.y;
-        var selectedObjectTop = selectedObjectHeight + eventData.selectedObject.GetComponent<RectTransform>().rect.height / 2f;
-        var selectedObjectBottom = selectedObjectHeight - eventData.selectedObject.GetComponent<RectTransform>().rect.height / 2f;
+        var selectedObjectCenter = eventData.selectedObject.transform.localPosition.y;
+        var selectedObjectTop = selectedObjectCenter + eventData.selectedObject.GetComponent<RectTransform>().rect.height / 2f;
+        var selectedObjectBottom = selectedObjectCenter - eventData.selectedObject.GetComponent<RectTransform>().rect.height / 2f;
         
         // Maps normalizedPosition.y onto content-local coordinates: at 1 curTop is -viewHeight, at
         // 0 it is -contentHeight.
