@@ -23,7 +23,7 @@ public class SimpleGPUInstancingExample : MonoBehaviour
             // sharing one material.
             MaterialPropertyBlock properties = new MaterialPropertyBlock();
 
-			Color c = new Color(Random.Range(0.00000000f, 1.0f), Random.Range(0.00000000f, 1.0f), Random.Range(0.00000000f, 1.0f));
+			Color c = new Color(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
 
 			properties.SetColor("_Color", c);
 			obj.GetComponent<MeshRenderer>().SetPropertyBlock(properties);
